@@ -29,6 +29,7 @@ public class Damage : MonoBehaviour
     {
         // Health is not clamped, so a 50 hit at 30 leaves -20; the bar and Die handle that.
         currentHealth -= damage;
+        hurt();
         healthbar.GetComponent<HealthBar>().setHealth(currentHealth);
         if (currentHealth <= 0)
         {
