@@ -111,7 +111,7 @@ public class PlayerCombat : MonoBehaviour
             Animbody.SetBool(Def_anim, true);
         }
         // Releasing unlocks actions only after the 0.5 s wait.
-        if(Input.GetButtonUp(button4) && Now_atacck){
+        if(Input.GetButtonUp(button4) && Animbody.GetBool(Def_anim)){
             Animbody.SetBool(Def_anim, false);
             StartCoroutine(Waitattack());
         }

@@ -102,6 +102,8 @@ public class FightTests
         Assert.Equal(1000, Health(2));
         Hold("", 5); Hold("P1Attack1");
         Assert.Equal(970, Health(2));
+        Hold("P1Block"); Hold("", 15); Hold("P1Block", 20); Hold("P1Block P1Attack1");
+        Assert.Equal(970, Health(2)); // a tap of block in attack 1's recovery frees no later block
     }
 
     [Fact]
