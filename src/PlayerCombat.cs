@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Reads attack and block buttons and applies hits to colliders on enemyLayers; Now_atacck allows
+/// Reads attack and block buttons and applies hits to colliders on enemyLayers; Now_attack allows
 /// one action at a time.
 /// </summary>
 public class PlayerCombat : MonoBehaviour
@@ -16,7 +16,7 @@ public class PlayerCombat : MonoBehaviour
 
     [SerializeField] private Animator Animbody;
 
-    private bool Now_atacck;
+    private bool Now_attack;
     
     [SerializeField] private string button1;
     [SerializeField] private string button2;
@@ -40,73 +40,73 @@ public class PlayerCombat : MonoBehaviour
         attack1();
         attack2();
         attack3();
-        Deffend();
+        Defend();
 
     }
     private void attack1(){
-        if(Input.GetButtonDown(button1) && !Now_atacck){
+        if(Input.GetButtonDown(button1) && !Now_attack){
             Animbody.SetTrigger(Att1_anim);
-            Now_atacck = true;
+            Now_attack = true;
             // Every collider hit must carry Animator, Damage and Player components, since all
             // three are read.
-            Collider2D[]hitenemies = Physics2D.OverlapCircleAll(attack1poin.position, attack1range, enemyLayers);
-            foreach (Collider2D hittenemie in hitenemies){
+            Collider2D[]hitEnemies = Physics2D.OverlapCircleAll(attack1poin.position, attack1range, enemyLayers);
+            foreach (Collider2D hitEnemy in hitEnemies){
                 // Unblocked attack 1 deals 30.
-                if(!hittenemie.GetComponent<Animator>().GetBool("Def")){
-                    hittenemie.GetComponent<Damage>().takeDamage(30);
+                if(!hitEnemy.GetComponent<Animator>().GetBool("Def")){
+                    hitEnemy.GetComponent<Damage>().takeDamage(30);
                 }
-                else if(hittenemie.GetComponent<Player>().getfacingright() && hittenemie.GetComponent<Transform>().position.x < GetComponent<Transform>().position.x){
-                    hittenemie.GetComponent<Damage>().takeDamage(5);
+                else if(hitEnemy.GetComponent<Player>().getfacingright() && hitEnemy.GetComponent<Transform>().position.x < GetComponent<Transform>().position.x){
+                    hitEnemy.GetComponent<Damage>().takeDamage(5);
                 }
-                else if(!hittenemie.GetComponent<Player>().getfacingright() && hittenemie.GetComponent<Transform>().position.x > GetComponent<Transform>().position.x){
-                    hittenemie.GetComponent<Damage>().takeDamage(5);
+                else if(!hitEnemy.GetComponent<Player>().getfacingright() && hitEnemy.GetComponent<Transform>().position.x > GetComponent<Transform>().position.x){
+                    hitEnemy.GetComponent<Damage>().takeDamage(5);
                 }
                 else{
-                    hittenemie.GetComponent<Damage>().takeDamage(30);
+                    hitEnemy.GetComponent<Damage>().takeDamage(30);
                 }
             }
             // Attack 1 recovers after 0.3 s, faster than the 0.5 s of the others.
-            StartCoroutine(Waitattack2());
+            StartCoroutine(Waitattack1());
         }
     }
     private void attack2(){
-        if(Input.GetButtonDown(button2) && !Now_atacck ){
+        if(Input.GetButtonDown(button2) && !Now_attack ){
             Animbody.SetTrigger(Att2_anim);
-            Now_atacck = true;
+            Now_attack = true;
             //atque
-            Collider2D[]hitenemies = Physics2D.OverlapCircleAll(attack2poin.position, attack2range, enemyLayers);
-            foreach (Collider2D hittenemie in hitenemies){
+            Collider2D[]hitEnemies = Physics2D.OverlapCircleAll(attack2poin.position, attack2range, enemyLayers);
+            foreach (Collider2D hitEnemy in hitEnemies){
                 // Unblocked attack 2 deals 50.
-                if(!hittenemie.GetComponent<Animator>().GetBool("Def")){
-                    hittenemie.GetComponent<Damage>().takeDamage(50);
+                if(!hitEnemy.GetComponent<Animator>().GetBool("Def")){
+                    hitEnemy.GetComponent<Damage>().takeDamage(50);
                 }
-                else if(!hittenemie.GetComponent<Player>().getfacingright() && hittenemie.GetComponent<Transform>().position.x < GetComponent<Transform>().position.x){
-                    hittenemie.GetComponent<Damage>().takeDamage(50);
+                else if(!hitEnemy.GetComponent<Player>().getfacingright() && hitEnemy.GetComponent<Transform>().position.x < GetComponent<Transform>().position.x){
+                    hitEnemy.GetComponent<Damage>().takeDamage(50);
                 }
-                else if(hittenemie.GetComponent<Player>().getfacingright() && hittenemie.GetComponent<Transform>().position.x > GetComponent<Transform>().position.x){
-                    hittenemie.GetComponent<Damage>().takeDamage(50);
+                else if(hitEnemy.GetComponent<Player>().getfacingright() && hitEnemy.GetComponent<Transform>().position.x > GetComponent<Transform>().position.x){
+                    hitEnemy.GetComponent<Damage>().takeDamage(50);
                 }
             }
             StartCoroutine(Waitattack());
         }
     }
     private void attack3(){
-        if(Input.GetButtonDown(button3) && !Now_atacck ){
+        if(Input.GetButtonDown(button3) && !Now_attack ){
             Animbody.SetTrigger(Att3_anim);
-            Now_atacck = true;
+            Now_attack = true;
             //atque
 
-            Collider2D[]hitenemies = Physics2D.OverlapCircleAll(attack3poin.position, attack3range, enemyLayers);
-            foreach (Collider2D hittenemie in hitenemies){
-                hittenemie.GetComponent<Damage>().takeDamage(10);
+            Collider2D[]hitEnemies = Physics2D.OverlapCircleAll(attack3poin.position, attack3range, enemyLayers);
+            foreach (Collider2D hitEnemy in hitEnemies){
+                hitEnemy.GetComponent<Damage>().takeDamage(10);
             }
             StartCoroutine(Waitattack());
         }
     }
-    private void Deffend(){
+    private void Defend(){
         // Blocking shares the action lock, so no attack starts while the button is held.
-        if(Input.GetButtonDown(button4) && !Now_atacck){
-            Now_atacck = true;
+        if(Input.GetButtonDown(button4) && !Now_attack){
+            Now_attack = true;
             // This bool is the "Def" flag attackers read on the target.
             Animbody.SetBool(Def_anim, true);
         }
@@ -118,11 +118,11 @@ public class PlayerCombat : MonoBehaviour
     }
     IEnumerator Waitattack(){
         yield return new WaitForSeconds(0.5f);
-        Now_atacck = false;
+        Now_attack = false;
     }
-    IEnumerator Waitattack2(){
+    IEnumerator Waitattack1(){
         yield return new WaitForSeconds(0.3f);
-        Now_atacck = false;
+        Now_attack = false;
     }
     private void OnDrawGizmosSelected(){
         // Only attack1poin is checked, so all three points must be assigned for the gizmos to
