@@ -24,7 +24,7 @@ public class Player : MonoBehaviour
     private string GROUND_TAG = "Ground";
 
       //Variables 
-    private float movx;
+    private float moveInput;
     private bool isGrounded = true;
 
     //Variables Movimiento
@@ -89,22 +89,22 @@ public class Player : MonoBehaviour
     //Movimientos
     private void player_walk()
     {
-        movx = Input.GetAxisRaw(movex);
+        moveInput = Input.GetAxisRaw(movex);
         // Vertical velocity is kept so walking does not cancel a jump or fall.
-        Rbody.velocity = new Vector2(movx * speed, Rbody.velocity.y);
+        Rbody.velocity = new Vector2(moveInput * speed, Rbody.velocity.y);
     }
     private void flip()
     {
-        if (movx < 0f && facingRight == true)
+        if (moveInput < 0f && facingRight == true)
         {
-            flip2();
+            turnAround();
         }
-        else if (movx > 0f && facingRight == false)
+        else if (moveInput > 0f && facingRight == false)
         {
-            flip2();
+            turnAround();
         }
         // Any nonzero raw axis value counts as walking.
-        if (movx != 0)
+        if (moveInput != 0)
         {
             Animbody.SetBool(Walk_anim, true);
         }
@@ -113,13 +113,13 @@ public class Player : MonoBehaviour
             Animbody.SetBool(Walk_anim, false);
         }
     }
-    private void flip2()
+    private void turnAround()
     {
-        Vector3 aux = Tbody.localScale;
+        Vector3 scale = Tbody.localScale;
         // Mirroring by negating the scale also mirrors child objects such as the attack points, so
         // hits follow the facing.
-        aux.x *= -1;
-        Tbody.localScale = aux;
+        scale.x *= -1;
+        Tbody.localScale = scale;
         // Attack code reads this flag to decide whether a block faces the hitter.
         facingRight = !facingRight;
     }
