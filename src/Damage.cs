@@ -15,7 +15,7 @@ public class Damage : MonoBehaviour
     void Start()
     {
         // Sets the bar's range before health is seeded so the slider starts full at 1000.
-        healthbar.GetComponent<HealthBar>().setMaxhealth(maxHealth);
+        healthbar.setMaxhealth(maxHealth);
         AnimBody = GetComponent<Animator>();
         currentHealth = maxHealth;
     }
@@ -30,7 +30,7 @@ public class Damage : MonoBehaviour
         // Health is not clamped, so a 50 hit at 30 leaves -20; the bar and Die handle that.
         currentHealth -= damage;
         hurt();
-        healthbar.GetComponent<HealthBar>().setHealth(currentHealth);
+        healthbar.setHealth(currentHealth);
         if (currentHealth <= 0)
         {
             Die();
